@@ -12,6 +12,7 @@ public static class Program {
         logic.birdCamera = logic.bird.AddComponent<Camera>();
         logic.bearPrefab = new GameObject(false);
         logic.bearPrefab.AddComponent<Animator>();
+        logic.bearPrefab.AddComponent<LineRenderer>();
         logic.pooParticle = new GameObject(false) { tag = "Poo" };
         logic.pooParticle.AddComponent<Rigidbody>();
         new GameObject().AddComponent<SoundManager>().backgroundMusic = new GameObject().AddComponent<AudioSource>();

@@ -43,6 +43,7 @@ public class BearLogic : MonoBehaviour {
     void Update() {
         AdjustFocus();
         MoveCamera();
+        DrawBearHeading();
     }
 
     void LevelReset() {

@@ -34,12 +34,12 @@ public class BearTests {
     public void PLeavesADeadBearAndPooAndSwitchesToTheBirdOnce() {
         PressP();
         GameObject dead = Assert.Single(Tagged("Infected"));
-        Assert.Equal(Player, dead.transform.position);
         Animator anim = dead.GetComponent<Animator>();
         Assert.True(anim.GetBool("isDead") && !anim.GetBool("isWalking"));
         Assert.True(logic.birdCamera.enabled && !logic.bearCamera.enabled);
         Assert.True(SoundManager.S.backgroundMusic.isPlaying);
         Play(59);
+        Assert.Equal(new[] { Player, Player + dead.transform.forward * 20f }, dead.GetComponent<LineRenderer>().points);
         Assert.Equal(15, Tagged("Poo").Length);
         PressP();
         Play(60);
