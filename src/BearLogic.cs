@@ -54,9 +54,8 @@ public class BearLogic : MonoBehaviour {
         //camera setup
         bearCamera.enabled = true;
         birdCamera.enabled = false;
-        // Added every frame, so the rise speed depends on frame rate: at 60 fps it climbs 1.2
-        // units per second and backs off 0.6.
-        birdRise = new Vector3(0f, 0.02f, -0.01f);
+        // Units per second: climbs 1.2 and backs off 0.6.
+        birdRise = new Vector3(0f, 1.2f, -0.6f);
         
     }
 
@@ -80,7 +79,7 @@ public class BearLogic : MonoBehaviour {
         if (mode == GameMode.Bird) {
             //slowly raise the camera
 
-            bird.transform.position += birdRise;
+            bird.transform.position += birdRise * Time.deltaTime;
             //face the bird at the bear
 
             bird.transform.LookAt(birdFocus);

@@ -143,6 +143,10 @@ public static class Random {
     }
 }
 
+public static class Time {
+    public static float deltaTime => Engine.frameTime;
+}
+
 public static class Debug {
     public static void Log(object message) => Console.WriteLine(message);
 }
