@@ -28,7 +28,7 @@ public class BearLogic : MonoBehaviour {
 
     public float pooForce = 500f;
 
-    private Vector3 xVelocity = Vector3.zero;
+    private Vector3 focusVelocity = Vector3.zero;
     private Vector3 birdFocus;
     private Vector3 infCenter;  //center of the infection
 
@@ -90,7 +90,7 @@ public class BearLogic : MonoBehaviour {
     void AdjustFocus() {
         // Eases the camera target toward the latest infection centre over about 3 seconds, so the
         // view drifts instead of jumping each time it is re-evaluated.
-        birdFocus = Vector3.SmoothDamp(birdFocus, infCenter, ref xVelocity, 3f);
+        birdFocus = Vector3.SmoothDamp(birdFocus, infCenter, ref focusVelocity, 3f);
     }
 
     public IEnumerator EvalCamera() {
